@@ -29,8 +29,8 @@ public class UDPServer : MonoBehaviour
             UdpThread = new Thread(new ThreadStart(StartReceive));
             isRunning = true;
             UdpThread.IsBackground = true;
-            UdpThread.Start();
             udpStatus = "Started UDP Receiver Thread!";
+            UdpThread.Start();
         }
         catch (Exception e)
         {
