@@ -91,6 +91,17 @@ public class ScriptsTest
     }
 
     [Fact]
+    public void OverlayShowsTheLastValuesUntilCHidesIt()
+    {
+        Connect(25316);
+        Send(17);
+        Until(s => s.Contains("UDP Status: Message received\nUDP Package:17 18 19 20 21 22 23 24 25 26 27 28 29 30 31 32"));
+        Frame("c");
+        Assert.Equal("", Frame("f2"));
+        Assert.Contains("UDP Package:17", Frame());
+    }
+
+    [Fact]
     public void F2TurnsTheRigWithTheMouseUntilF2Again()
     {
         Transform rig = GameObject.Find("camKoord").transform;

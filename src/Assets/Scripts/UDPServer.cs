@@ -83,6 +83,7 @@ public class UDPServer : MonoBehaviour
                             //isolate float from received package
                             recvDoubles[i] = BitConverter.ToSingle(data, i * 4);
                         }
+                        udpPackage = string.Join(" ", recvDoubles);
                     }
                     catch (Exception e)
                     {
