@@ -1,4 +1,4 @@
-// A plain stand-in for Unity: what the scripts call and a host needs.
+// A plain stand-in for Unity.
 using System;
 using System.Collections.Generic;
 
