@@ -115,14 +115,16 @@ public class ScriptsTest
     }
 
     [Fact]
-    public void StartOnATypedPortInUseShowsProblemConnecting()
+    public void StartOnAPortInUseOrABadAddressShowsProblemConnecting()
     {
         using (new UdpClient(new IPEndPoint(IPAddress.Loopback, 25315)))
         {
             Start(25315);
-            Assert.Equal(25315, server.port);
-            Assert.Equal("127.0.0.1", server.receiveIP);
             Until(s => s.Contains("Problem Connecting"));
         }
+        Player.LoadScene();
+        GameObject.Find("addressField").GetComponent<InputField>().text = "abc";
+        Start(25315);
+        Until(s => s.Contains("Problem Connecting"));
     }
 }

@@ -47,15 +47,15 @@ public class UDPServer : MonoBehaviour
     //receiving using UDP
     private void StartReceive()
     {
-        //setup input port
         int recv = 2048; //receive buffer size (=max package size, should be enough)
         Byte[] data = new Byte[recv];
-        IPEndPoint ipLocal = new IPEndPoint(IPAddress.Parse(receiveIP), port);
         //setup UDP socket
         Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
 
         try
         {
+            //setup input port
+            IPEndPoint ipLocal = new IPEndPoint(IPAddress.Parse(receiveIP), port);
             socket.Bind(ipLocal);
             udpStatus = "Waiting for a client...";
 
