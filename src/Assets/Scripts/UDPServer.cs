@@ -11,7 +11,7 @@ public class UDPServer : MonoBehaviour
     public int port = 25300;
     public bool showInput = true; // show GUI elements
 
-    private float[] recvDoubles = new float[NUMDOUBLES];
+    private float[] recvFloats = new float[NUMFLOATS];
     private bool isRunning = true;
     private bool showDebug = true;
     private string udpStatus = string.Empty;
@@ -19,7 +19,7 @@ public class UDPServer : MonoBehaviour
     
     //port can be modified in Inspector
 
-    const int NUMDOUBLES = 16; //number of floats to be sent
+    const int NUMFLOATS = 16; //number of floats to be sent
 
     void Start()
     {
@@ -78,12 +78,12 @@ public class UDPServer : MonoBehaviour
                         socket.ReceiveFrom(data, ref tempRemoteEP);
 
                         //extract floats
-                        for (int i = 0; i < NUMDOUBLES; i++)
+                        for (int i = 0; i < NUMFLOATS; i++)
                         {
                             //isolate float from received package
-                            recvDoubles[i] = BitConverter.ToSingle(data, i * 4);
+                            recvFloats[i] = BitConverter.ToSingle(data, i * 4);
                         }
-                        udpPackage = string.Join(" ", recvDoubles);
+                        udpPackage = string.Join(" ", recvFloats);
                     }
                     catch (Exception e)
                     {
@@ -106,7 +106,7 @@ public class UDPServer : MonoBehaviour
 
     public double getSignal(uint n_angle)
     {
-        return (recvDoubles[n_angle]);
+        return (recvFloats[n_angle]);
     }
 
     public void closeConnection()
