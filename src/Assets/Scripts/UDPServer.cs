@@ -60,8 +60,7 @@ public class UDPServer : MonoBehaviour
             udpStatus = "Waiting for a client...";
 
             //wait for UDP packet
-            IPEndPoint Sender = new IPEndPoint(IPAddress.Any, 0);
-            EndPoint tempRemoteEP = Sender;
+            EndPoint tempRemoteEP = new IPEndPoint(IPAddress.Any, 0);
 
             try
             {
